@@ -53,6 +53,7 @@ namespace UnityEngine
             if (pending == null) return;
             level = scenes.FindIndex(s => s.name == pending);
             pending = null;
+            drawn.Clear();
             objects.RemoveAll(o => !kept.Contains(o));
             routines.RemoveAll(r => !objects.Contains(r.owner.gameObject));
             scenes[level].build();
