@@ -79,7 +79,7 @@ public static class Game
         {
             case "type": Engine.typed = rest; break;
             case "click": Engine.clicked = rest; break;
-            case "hold": Engine.keys.Add(rest); break;
+            case "hold": if (Engine.keys.Add(rest)) Engine.pressed.Add(rest); break;
             case "release": Engine.keys.Remove(rest); break;
             case "move":
                 float[] p = rest.Split(' ').Select(float.Parse).ToArray();

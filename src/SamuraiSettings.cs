@@ -77,9 +77,10 @@ public class SamuraiSettings : MonoBehaviour
     IEnumerator OnControllerColliderHit(ControllerColliderHit hit)
     {
         // Strike an enemy
-        if (Input.GetKey("z"))
+        if (Input.GetKeyDown("z"))
         {
-            // A hit counts only while "z" is held during the collision.
+            // A hit counts only in the frame "z" is pressed during the collision, so each press
+            // strikes once.
             animation.Play("Attack");
             if (hit.transform.tag == "Enemy")
             {

@@ -16,7 +16,9 @@ namespace UnityEngine
         public static List<(string name, Action build)> scenes = new();
         public static List<GameObject> objects = new();
         public static List<string> drawn = new();
-        public static HashSet<string> keys = new();
+        // keys held; pressed: went down since the last frame; down: went down in the last frame
+        public static HashSet<string> keys = new(), pressed = new();
+        internal static HashSet<string> down = new();
         public static string typed, clicked, pending;
         public static bool quit;
         public static int level;
@@ -27,7 +29,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            objects.Clear(); kept.Clear(); doomed.Clear(); routines.Clear(); keys.Clear();
+            objects.Clear(); kept.Clear(); doomed.Clear(); routines.Clear(); keys.Clear(); pressed.Clear();
             quit = false;
         }
 
@@ -36,6 +38,7 @@ namespace UnityEngine
         public static void Frame()
         {
             time += Time.deltaTime;
+            (down, pressed) = (pressed, new());
             List<MonoBehaviour> scripts = objects.Where(o => o.active).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
             foreach (MonoBehaviour b in scripts.Where(b => !b.awake)) { b.awake = true; b.Call("Awake", null); }
             foreach (MonoBehaviour b in scripts.Where(b => !b.started)) { b.started = true; b.Call("Start", null); }
@@ -305,6 +308,7 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKey(string name) => Engine.keys.Contains(name);
+        public static bool GetKeyDown(string name) => Engine.down.Contains(name);
     }
 
     public static class Application

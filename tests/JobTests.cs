@@ -89,10 +89,14 @@ public class JobTests
         Assert.Equal(health - 1, skeleton.health);
         Assert.Equal(skeleton.scoreIncrement, GameMaster.GM.score);
 
+        // Still holding z, touching again is no new strike
+        Run("touch " + enemy.name);
+        Assert.Equal(health - 1, skeleton.health);
+
         // The strike that kills adds no score
         while (skeleton.health > 0)
         {
-            Run("touch " + enemy.name);
+            Run("release z", "hold z", "touch " + enemy.name);
         }
         Assert.Equal((health - 1) * skeleton.scoreIncrement, GameMaster.GM.score);
     }
@@ -150,7 +154,7 @@ public class JobTests
     [Fact]
     public void SkeletonChasesAttacksAndIsDestroyedASecondAfterDying()
     {
-        Run("click Load World 1", "wait 0.1", "hold z");
+        Run("click Load World 1", "wait 0.1");
         GameObject enemy = Enemy();
         SkeletonSettings skeleton = (SkeletonSettings)enemy.GetComponent("SkeletonSettings");
         Vector3 p = enemy.transform.position;
@@ -163,12 +167,12 @@ public class JobTests
         Assert.InRange(2 - Health(), 0.005f, 0.01f);
 
         // Struck, it plays gethit and chases again
-        Run("touch " + enemy.name);
+        Run("hold z", "touch " + enemy.name);
         Assert.True(enemy.GetComponent<Animation>().IsPlaying("gethit"));
         Assert.False(skeleton.stop);
         while (skeleton.health > 0)
         {
-            Run("touch " + enemy.name);
+            Run("release z", "hold z", "touch " + enemy.name);
         }
         Run("wait 0.9");
         Assert.Contains(enemy, Engine.objects);
