@@ -104,6 +104,8 @@ public class SamuraiSettings : MonoBehaviour
         // Collect a food box
         if(hit.collider.tag == "hp")
         {
+            // Untagged at once, so the contact frames that follow don't collect it again
+            hit.collider.tag = "Untagged";
 
             // Swaps in texture[1] and waits half a second before healing, so the box visibly
             // changes before it is destroyed.

@@ -138,7 +138,7 @@ namespace UnityEngine
         public GameObject gameObject;
         public Transform transform => gameObject.transform;
         public string name => gameObject.name;
-        public string tag => gameObject.tag;
+        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public Animation animation => gameObject.GetComponent<Animation>();
         public Renderer renderer => gameObject.GetComponent<Renderer>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
