@@ -52,6 +52,12 @@ public class SamuraiSettings : MonoBehaviour
         }
     }
 
+    // Closes the database connection that Start opened
+    void OnDestroy()
+    {
+        db.CloseDB();
+    }
+
     // Update is called once per frame
     void Update()
     {

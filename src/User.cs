@@ -27,6 +27,10 @@ public class User : MonoBehaviour {
 		} catch (System.Exception ex) { // The table already exists      
 		}
 	}
+	// Closes the database connection that Start opened
+	void OnDestroy () {
+		db.CloseDB();
+	}
 	void Update () {
 	}
 	void OnGUI(){

@@ -41,6 +41,12 @@ public class UsingDB : MonoBehaviour
         }
     }
 
+    // Closes the database connection that Start opened
+    public void OnDestroy()
+    {
+        db.CloseDB();
+    }
+
 
     public void OnGUI()
     {

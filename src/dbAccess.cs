@@ -17,6 +17,11 @@ public class dbAccess
         dbcon.Open();
     }
 
+    public void CloseDB()
+    {
+        dbcon.Close();
+    }
+
     // Throws when the table exists already; the scripts catch that and go on.
     public void CreateTable(string name, Array col, Array colType)
     {

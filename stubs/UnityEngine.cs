@@ -50,16 +50,23 @@ namespace UnityEngine
             typed = clicked = null;
             foreach (GameObject o in doomed.Where(d => d.Value <= time).Select(d => d.Key).ToList())
             {
-                objects.Remove(o);
+                Remove(o);
                 doomed.Remove(o);
             }
             if (pending == null) return;
             level = scenes.FindIndex(s => s.name == pending);
             pending = null;
             drawn.Clear();
-            objects.RemoveAll(o => !kept.Contains(o));
+            objects.Where(o => !kept.Contains(o)).ToList().ForEach(Remove);
             routines.RemoveAll(r => !objects.Contains(r.owner.gameObject));
             scenes[level].build();
+        }
+
+        // Takes the object out of play; its scripts that woke get OnDestroy
+        internal static void Remove(GameObject o)
+        {
+            objects.Remove(o);
+            foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().Where(b => b.awake)) b.Call("OnDestroy", null);
         }
 
         internal static void Step(Routine r)
