@@ -41,12 +41,11 @@ public class SamuraiSettings : MonoBehaviour
         db.OpenDB(DatabaseName); 
 
         // Create a table. If the table already exists, an exception will be throw and caught.
-        string Table = TableName;
         Array Cols = new Array(new object[] { "Username", "Score" });
         Array ColType = new Array(new object[] { "text", "int" }); 
         // The table may already exist, in which case CreateTable throws and the error is ignored.
         try {
-            db.CreateTable(Table, Cols, ColType); 
+            db.CreateTable(TableName, Cols, ColType); 
         }
         catch (System.Exception ex) {
         }

@@ -20,17 +20,17 @@ public class SkeletonSettings : MonoBehaviour
         string cloneRemove = transform.name.Replace("(Clone)", string.Empty);
 
         // Determine enemy type by name and apply change to variables
-        if (cloneRemove == ("SkeletonNormal"))
+        if (cloneRemove == "SkeletonNormal")
         {
             health = 2;
             scoreIncrement = 1;
         }
-        else if (cloneRemove == ("SkeletonDark"))
+        else if (cloneRemove == "SkeletonDark")
         {
             health = 5;
             scoreIncrement = 5;
         }
-        else if (cloneRemove == ("SkeletonFresh"))
+        else if (cloneRemove == "SkeletonFresh")
         {
             health = 7;
             scoreIncrement = 7;

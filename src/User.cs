@@ -19,11 +19,10 @@ public class User : MonoBehaviour {
 		db.OpenDB(DatabaseName); 
 		
 		// Create a table. If the table already exists, an exception will be throw and caught.
-		string Table = TableName;
 		Array Cols = new Array(new object[] { "Username", "Score" });
 		Array ColType = new Array(new object[] { "text", "int" });
 		try {
-			db.CreateTable(Table,Cols,ColType); 
+			db.CreateTable(TableName,Cols,ColType); 
 		} catch (System.Exception ex) { // The table already exists      
 		}
 	}
@@ -64,8 +63,7 @@ public class User : MonoBehaviour {
 	}
 	public ArrayList ReadFullTable(string myUsername)
 	{
-		ArrayList result = db.ReadTableForUser(TableName, myUsername); 
-		return result;
+		return db.ReadTableForUser(TableName, myUsername);
 	}
 	
 	public void DeleteTableContents(string myUsername) {

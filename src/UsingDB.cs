@@ -30,12 +30,11 @@ public class UsingDB : MonoBehaviour
         db.OpenDB(DatabaseName); // Open a database connection
 
         // Create a table. If the table already exists, an exception will be throw and caught.
-        string Table = TableName;
         Array Cols = new Array(new object[] { "Username", "Score" });
         Array ColType = new Array(new object[] { "text", "int" });
         try
         {
-            db.CreateTable(Table, Cols, ColType); // Create a table
+            db.CreateTable(TableName, Cols, ColType); // Create a table
 
         } catch (System.Exception ex) { // The table already exists      
         }
@@ -103,8 +102,7 @@ public class UsingDB : MonoBehaviour
 
     public ArrayList ReadFullTable()
     {
-        ArrayList TopTen = db.ReadTopTable(TableName);
-        return TopTen;
+        return db.ReadTopTable(TableName);
     }
 
     public void DeleteTableContents()
