@@ -94,14 +94,14 @@ public class SamuraiSettings : MonoBehaviour
                     if (v.Modifiername == "Damage")
                     {
                         hit.transform.SendMessage("DecreaseHealth", v.Value);
-                        (hit.transform.GetComponent(typeof(SkeletonSettings)) as SkeletonSettings).stop = true;
+                        hit.transform.GetComponent<SkeletonSettings>().stop = true;
                     }
 				}
 
                 // If enemy still alive, increase score
-                if ((hit.transform.GetComponent(typeof(SkeletonSettings)) as SkeletonSettings).health > 0)
+                if (hit.transform.GetComponent<SkeletonSettings>().health > 0)
                 {
-                    GameMaster.GM.score += (hit.transform.GetComponent(typeof(SkeletonSettings)) as SkeletonSettings).scoreIncrement;
+                    GameMaster.GM.score += hit.transform.GetComponent<SkeletonSettings>().scoreIncrement;
                 }
             }
         }

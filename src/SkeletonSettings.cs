@@ -41,7 +41,7 @@ public class SkeletonSettings : MonoBehaviour
             health = 3;
         }
 
-        Player = GameObject.FindGameObjectWithTag("Player").GetComponent("SamuraiSettings") as SamuraiSettings;
+        Player = GameObject.FindGameObjectWithTag("Player").GetComponent<SamuraiSettings>();
     }
 
     void Update()

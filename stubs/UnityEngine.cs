@@ -98,7 +98,7 @@ namespace UnityEngine
             }
             copy.transform.position = position;
             copy.transform.rotation = rotation;
-            return (T)copy.GetComponent(typeof(T));
+            return copy.GetComponent<T>();
         }
 
         public static void Destroy(Object obj, float t = 0)
@@ -135,7 +135,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
         public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
-        public Component GetComponent(string type) => components.Find(c => c.GetType().Name == type);
         public static GameObject FindWithTag(string tag) => Engine.objects.Find(o => o.active && o.tag == tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
@@ -148,7 +147,7 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public Animation animation => gameObject.GetComponent<Animation>();
         public Renderer renderer => gameObject.GetComponent<Renderer>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
+        public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
         // Calls the method on each script of the object; a message that none takes is an error
         public void SendMessage(string methodName, object value = null)

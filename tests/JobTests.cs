@@ -26,7 +26,7 @@ public class JobTests
     private static string Scene() => Engine.scenes[Engine.level].name;
     private static GameObject Find(string name) => Engine.objects.Find(o => o.active && o.name == name);
     private static GameObject Enemy() => GameObject.FindWithTag("Enemy");
-    private static SamuraiSettings Samurai() => (SamuraiSettings)Find("Samurai").GetComponent("SamuraiSettings");
+    private static SamuraiSettings Samurai() => Find("Samurai").GetComponent<SamuraiSettings>();
     private static float Health() => Samurai().changeableVariables[0].Value;
 
     private static dbAccess Db()
@@ -82,7 +82,7 @@ public class JobTests
     {
         Run("click Load World 1", "wait 0.1", "hold z");
         GameObject enemy = Enemy();
-        SkeletonSettings skeleton = (SkeletonSettings)enemy.GetComponent("SkeletonSettings");
+        SkeletonSettings skeleton = enemy.GetComponent<SkeletonSettings>();
         float health = skeleton.health;
         Run("touch " + enemy.name);
         Assert.True(Samurai().animation.IsPlaying("Attack"));
@@ -143,7 +143,7 @@ public class JobTests
         GameObject spawned = Engine.objects.Last(o => o.tag == "Enemy");
         Assert.Equal("SkeletonNormal(Clone)", spawned.name);
         Assert.InRange(spawned.transform.position.x, 50, 399);
-        SkeletonSettings skeleton = (SkeletonSettings)spawned.GetComponent("SkeletonSettings");
+        SkeletonSettings skeleton = spawned.GetComponent<SkeletonSettings>();
         Assert.Equal((2f, 1), (skeleton.health, skeleton.scoreIncrement));
 
         // 249.5 lies between two ranges and picks Skeletons[3]
@@ -156,7 +156,7 @@ public class JobTests
     {
         Run("click Load World 1", "wait 0.1");
         GameObject enemy = Enemy();
-        SkeletonSettings skeleton = (SkeletonSettings)enemy.GetComponent("SkeletonSettings");
+        SkeletonSettings skeleton = enemy.GetComponent<SkeletonSettings>();
         Vector3 p = enemy.transform.position;
         Run($"move {p.x + 10} {p.y} {p.z}", "wait 1");
         Assert.InRange(Vector3.Distance(Samurai().transform.position, enemy.transform.position), 7, 9);
@@ -199,7 +199,7 @@ public class JobTests
         string[] expected = Enumerable.Range(1, 9).Reverse().SelectMany(i => new[] { "user" + i, "" + i * 10 }).Concat(new[] { "Bob", "" + score }).ToArray();
         Assert.Equal(expected.Select(text => "label " + text), Engine.drawn.SkipWhile(text => text != "label High Scores").Skip(1));
 
-        ((UsingDB)Find("UsingDB").GetComponent("UsingDB")).DeleteTableContents();
+        Find("UsingDB").GetComponent<UsingDB>().DeleteTableContents();
         Assert.Empty(db.ReadTopTable("Scores"));
     }
 }
