@@ -11,9 +11,9 @@ public class dbAccess
     private SqliteConnection dbcon;
 
     // Opens the file, creating it if it is not there
-    public void OpenDB(string p)
+    public void OpenDB(string path)
     {
-        dbcon = new SqliteConnection("Data Source=" + p);
+        dbcon = new SqliteConnection("Data Source=" + path);
         dbcon.Open();
     }
 

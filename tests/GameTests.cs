@@ -4,12 +4,12 @@ using UnityEngine;
 using UnityScript.Lang;
 using Xunit;
 
-// One test a job of the game, driven through the example's scenes and the stand-in's loop, with the
-// rules each job rests on. Each test starts a new game in a fresh temporary directory, where the
+// Tests of the game, driven through the example's scenes and the stand-in's loop, with the
+// rules it rests on. Each test starts a new game in a fresh temporary directory, where the
 // scripts open SamuraiKills.sqdb.
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         System.IO.Directory.SetCurrentDirectory(System.IO.Directory.CreateTempSubdirectory().FullName);
         Game.Start();
