@@ -50,10 +50,10 @@ public class User : MonoBehaviour {
 				{
 					// Every column is parsed as an int and the last one wins, so the rows must
 					// hold only the score; a text value throws a FormatException.
-					foreach(var things in row)
+					foreach(var column in row)
 					{
-						GameMaster.GM.score = int.Parse(things.ToString());
-						Debug.Log(things.ToString());
+						GameMaster.GM.score = int.Parse(column.ToString());
+						Debug.Log(column.ToString());
 					}
 				}
 				DeleteTableContents(username);
