@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The start: plays the engine's part. It builds the scenes in build order, loads "Menu" and runs
+/// Plays the engine's part: builds the scenes in build order, loads "Menu" and runs
 /// one frame after each command read from standard input, then prints what the scene shows.
 /// </summary>
 public static class Game
