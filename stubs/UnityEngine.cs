@@ -133,8 +133,7 @@ namespace UnityEngine
             return component;
         }
 
-        public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
-        public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+        public T GetComponent<T>() where T : Component => (T)components.Find(c => c is T);
         public static GameObject FindWithTag(string tag) => Engine.objects.Find(o => o.active && o.tag == tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
